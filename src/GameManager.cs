@@ -14,7 +14,7 @@ public class GameManager : MonoBehaviour {
     public static event GameActions OnGameEnd;
 
     public ControllerType SelectedControllerType {
-        get { return (ControllerType)System.Enum.Parse(typeof(ControllerType), PlayerPrefs.GetString("SelectedControllerType", ControllerType.Static.ToString())); }
+        get { return (ControllerType)System.Enum.Parse(typeof(ControllerType), PlayerPrefs.GetString("SelectedControllerType", ControllerType.STATIC.ToString())); }
         set { PlayerPrefs.SetString("SelectedControllerType", value.ToString()); }
     }
 

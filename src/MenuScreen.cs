@@ -12,6 +12,7 @@ public class MenuScreen : UIScreen
     public Button leaderboardButton;
     public Button skinsButton;
     public Button tutorialButton;
+    public Button controllerToggleButton;
     public TextMeshProUGUI controllerToggleText;
 
     public TextMeshProUGUI bestScoreText, bestKillText, bestLevelText;
@@ -27,6 +28,24 @@ public class MenuScreen : UIScreen
     {
         playButton.onClick.AddListener(Handle_PlayButtonClick);
 
+        leaderboardButton.onClick.AddListener(() =>
+        {
+            SocialPlatformsManager.instance.ShowLeaderboard();
+        });
+        controllerToggleButton.onClick.AddListener(() =>
+        {
+            if (GameManager.Instance.SelectedControllerType == ControllerType.STATIC)
+            {
+                GameManager.Instance.SelectedControllerType = ControllerType.DYNAMIC;
+                AnalyticManager.SendEvent(AnalyticManager.SwitchControllerDynamic);
+            }
+            else
+            {
+                GameManager.Instance.SelectedControllerType = ControllerType.STATIC;
+                AnalyticManager.SendEvent(AnalyticManager.SwitchControllerStatic);
+            }
+            controllerToggleText.text = GameManager.Instance.SelectedControllerType.ToString();
+        });
         skinsButton.onClick.AddListener(() =>
         {
             UIScreenController.Instance.OpenSkins();
@@ -73,6 +92,7 @@ public class MenuScreen : UIScreen
         }
 
         nameInput.text = Values.Instance.PlayerName;
+        controllerToggleText.text = GameManager.Instance.SelectedControllerType.ToString();
 
         bestScoreText.text = ScoreManager.BestScore.ToString();
         bestKillText.text = ScoreManager.BestKill.ToString();

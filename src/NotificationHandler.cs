@@ -7,7 +7,7 @@ public class NotificationHandler : MonoBehaviour {
 	void Start()
 	{
 		extraMessage = null;
-		OneSignal.StartInit("YOUR_ONESIGNAL_APP_ID", "YOUR_GOOGLE_PROJECT_NUMBER").InFocusDisplaying (OneSignal.OSInFocusDisplayOption.None).EndInit ();
+		OneSignal.StartInit("YOUR_ONESIGNAL_APP_ID", "YOUR_GOOGLE_PROJECT_NUMBER").HandleNotificationReceived (HandleNotificationReceived).HandleNotificationOpened (HandleNotificationOpened).InFocusDisplaying (OneSignal.OSInFocusDisplayOption.None).EndInit ();
 	}
 
 	private static string extraMessage;

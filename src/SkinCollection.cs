@@ -32,7 +32,7 @@ public class SkinCollection : MonoBehaviour
 	// Token: 0x060006A2 RID: 1698 RVA: 0x000276D6 File Offset: 0x000258D6
 	private void Start()
 	{
-		this.skinItems = this.skinContainer.GetComponentsInChildren<SkinItem>(false);
+		this.skinItems = this.skinContainer.GetComponentsInChildren<SkinItem>(true);
 	}
 
 	// Token: 0x060006A3 RID: 1699 RVA: 0x000276E7 File Offset: 0x000258E7

@@ -374,6 +374,8 @@ public class Unit : MonoBehaviour
             CollectiblePool.Instance.ReturnCollectible(deadCollectibles[i].collectible);
         }
         deadCollectibles.Clear();
+        if (this != GameManager.Instance.PlayerUnit)
+            GameManager.Instance.AddToDeadUnitQueue(this);
     }
 
     protected virtual void Kill(Unit unit)

@@ -1,0 +1,7 @@
+public enum SkinCondition
+{
+    Kill,
+    Level,
+    Survive,
+    TotalKill
+}

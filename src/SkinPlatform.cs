@@ -1,0 +1,5 @@
+public enum SkinPlatform
+{
+    Facebook,
+    Twitter
+}

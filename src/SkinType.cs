@@ -1,0 +1,7 @@
+public enum SkinType
+{
+    Color,
+    Multiple,
+    Condition,
+    Shareable
+}
