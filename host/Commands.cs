@@ -86,12 +86,18 @@ public class Commands
     static GameObject Target(string path)
     {
         GameObject go = Find(path);
-        if (go == null || !go.activeInHierarchy)
+        if (go == null || !go.activeInHierarchy || !OnScreen(go.transform))
         {
             Print("not on screen: " + path);
             return null;
         }
         return go;
+    }
+
+    static bool OnScreen(Transform t)
+    {
+        Vector3 p = t.position;
+        return !(t is RectTransform) || (p.x >= 0 && p.y >= 0 && p.x <= Screen.width && p.y <= Screen.height);
     }
 
     static T Component<T>(string path) where T : Component
@@ -116,7 +122,8 @@ public class Commands
                 return;
             }
         }
-        button.onClick.Invoke();
+        try { button.onClick.Invoke(); }
+        catch (Exception e) { Engine.Report("click " + path, e); }
     }
 
     /// <summary>Prints the current screen, every active text, input, slider and button, and the camera.</summary>
@@ -124,7 +131,7 @@ public class Commands
     {
         Print("screen: " + UIScreenController.Instance.CurrentScreenType);
         foreach (GameObject root in Engine.Roots.Where(r => r.activeInHierarchy && r.GetComponent<RectTransform>() != null))
-            foreach (Transform t in root.GetComponentsInChildren<Transform>())
+            foreach (Transform t in root.GetComponentsInChildren<Transform>().Where(OnScreen))
             {
                 string path = PathOf(t);
                 if (t.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI tmp) Print(path + ": " + tmp.text.Replace("\n", " | "));

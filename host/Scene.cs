@@ -346,6 +346,7 @@ public static class Scene
         item.itemOutlineImage = Add<Image>("Outline", t);
         item.selectButton = MakeButton("SelectButton", t, "Select");
         item.selectedPanel = Label("Selected", t, "Selected").gameObject;
+        item.selectedPanel.SetActive(false);
         items.Add(item);
         return item;
     }
