@@ -160,8 +160,8 @@ public class GameManager : MonoBehaviour {
         }
 
         if (!revive && level >= 4 && AdManager.Instance.IsRewardedAdLoaded()) {
-            gameLenght = ScoreManager.LastSurviveTime;
             UIScreenController.Instance.OpenRevive();
+            gameLenght = ScoreManager.LastSurviveTime;
         } else {
             StartCoroutine(FinishGameRoutine());
         }
@@ -172,9 +172,9 @@ public class GameManager : MonoBehaviour {
     }
 
     IEnumerator FinishGameRoutine() {
+        UIScreenController.Instance.OpenDead();
         ScoreManager.TotalKillCount += ScoreManager.LastKill;
 
-        UIScreenController.Instance.OpenDead();
         DieAnim.gameObject.SetActive(true);
         DieAnim.Play("Play", -1, 0f);
 
