@@ -178,4 +178,293 @@ public class JobTests
         play.Run("wait 3");
         Assert.Equal(UIScreenType.Menu, Play.Screen);
     }
+
+    static void DieAtLevel(Play play, int level)
+    {
+        GameManager.Instance.StartGame(level, 10f);
+        play.Run("wait 3.5");
+        play.LeaveArena();
+    }
+
+    [Fact]
+    public void ReviveWithAFinishedAdKeepsScoreAndLevel()
+    {
+        using var play = Play.Returning();
+        DieAtLevel(play, 5);
+        Assert.Equal(UIScreenType.Revive, Play.Screen);
+        int score = ScoreManager.LastScore;
+        Assert.Equal(string.Format("Keep your score {0} and \nLevel 5 by watching a video", score), Play.Text("ReviveScreen/Message"));
+        play.Run("click ReviveScreen/WatchButton", "ad finish");
+        Assert.Equal(UIScreenType.Game, Play.Screen);
+        Assert.Equal(5, Play.Player.Level);
+        Assert.Equal(score, Play.Player.Point);
+    }
+
+    [Fact]
+    public void ReviveEndsTheGameOnAClosedAdOrNoThanksAndTheOfferExpires()
+    {
+        using var play = Play.Returning();
+        DieAtLevel(play, 5);
+        play.Run("click ReviveScreen/WatchButton", "ad close");
+        Assert.Equal("You should finish the ad to revive!", Play.Text("Notifier/Label"));
+        Assert.Equal(UIScreenType.Dead, Play.Screen);
+        play.Run("wait 3.1");
+        DieAtLevel(play, 4);
+        play.Run("click ReviveScreen/CloseButton");
+        Assert.Equal(UIScreenType.Dead, Play.Screen);
+        play.Run("wait 3.1");
+        DieAtLevel(play, 4);
+        play.Run("wait 6");
+        Assert.True(Play.Active("ReviveScreen/OfferExpired"));
+        Assert.False(Play.Active("ReviveScreen/WatchButton"));
+        Assert.Equal("Close", Play.Text("ReviveScreen/CloseButton/Text"));
+    }
+
+    static void PlayAGame(Play play)
+    {
+        play.Run("click MenuScreen/PlayButton", "wait 3.5");
+        play.LeaveArena();
+        play.Run("wait 3.1");
+    }
+
+    [Fact]
+    public void StartOfferGivesABiggerStartForAFinishedAd()
+    {
+        using var play = Play.Returning();
+        PlayAGame(play);
+        play.Run("click MenuScreen/PlayButton");
+        Assert.Equal(UIScreenType.StartOffer, Play.Screen);
+        int level = int.Parse(Play.Text("StartOfferScreen/Level"));
+        Assert.InRange(level, 4, 6);
+        play.Run("click StartOfferScreen/WatchButton", "ad finish");
+        Assert.Equal(UIScreenType.Game, Play.Screen);
+        Assert.Equal(level, Play.Player.Level);
+    }
+
+    [Fact]
+    public void StartOfferCloseStartsNormally()
+    {
+        using var play = Play.Returning();
+        PlayAGame(play);
+        play.Run("click MenuScreen/PlayButton", "click StartOfferScreen/CloseButton");
+        Assert.Equal(UIScreenType.Game, Play.Screen);
+        Assert.Equal(1, Play.Player.Level);
+        Assert.True(Play.Printed("[analytics] UI_Button_Close_StartBigger"));
+    }
+
+    [Fact]
+    public void SkinsScreenSelectsASkinForTheNextGame()
+    {
+        using var play = Play.Returning();
+        play.Run("click MenuScreen/SkinsButton");
+        Assert.Equal(UIScreenType.Skins, Play.Screen);
+        play.Run("click SkinsScreen/Items/Color/Next");
+        Assert.Equal(2, GameManager.Instance.SelectedColorIndex);
+        Assert.Equal(Values.Instance.Colors[3], Play.Find("SkinsScreen/Items/Color/Outline").GetComponent<Image>().color);
+        Assert.True(Play.Active("SkinsScreen/Items/Hunter/Condition"));
+        Assert.Equal("Make 5 Kills in a single game to unlock!", Play.Text("SkinsScreen/Items/Hunter/Condition/Text"));
+        Assert.Equal("0/50", Play.Text("SkinsScreen/Items/Reaper/Condition/Remaining"));
+        play.Run("click SkinsScreen/Items/Multiple/SelectButton", "click SkinsScreen/Items/Multiple/Next");
+        Assert.Equal(1, GameManager.Instance.SelectedItemIndex);
+        Assert.Equal(2, GameManager.Instance.SelectedSkinIndex);
+        Assert.True(Play.Active("SkinsScreen/Items/Multiple/Selected"));
+        Assert.False(Play.Active("SkinsScreen/Items/Color/Selected"));
+        play.Run("click SkinsScreen/PlayButton");
+        Assert.Same(GameManager.Instance.SkinStore.Skins[2].skinSprite, Play.Player.Skin.sprite);
+    }
+
+    [Fact]
+    public void ShareableSkinOpensByVisitingThePage()
+    {
+        using var play = Play.Returning();
+        play.Run("click MenuScreen/SkinsButton", "click SkinsScreen/Items/Twitter/OpenButton", "wait 1");
+        Assert.True(Play.Printed("[url] twitter://user?screen_name=examplegame"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Skin_Twitter"));
+        Assert.Equal(UIScreenType.Congrats, Play.Screen);
+        play.Run("click CongratsScreen/CloseButton", "click MenuScreen/SkinsButton", "click SkinsScreen/CloseButton");
+        Assert.Equal(UIScreenType.Menu, Play.Screen);
+        Assert.Equal(10, GameManager.Instance.SelectedSkinIndex);
+    }
+
+    [Fact]
+    public void ConditionSkinsUnlockAfterAGameAndTheCongratsScreenSharesEach()
+    {
+        using var play = Play.Returning(("TotalKillCount", 50));
+        DieAtLevel(play, 10);
+        play.Run("click ReviveScreen/CloseButton", "wait 3.1");
+        Assert.Equal(UIScreenType.Congrats, Play.Screen);
+        var skins = GameManager.Instance.SkinStore.Skins;
+        Assert.Same(skins[6].skinSprite.texture, Play.Find("CongratsScreen/SkinImage").GetComponent<RawImage>().texture);
+        play.Run("click CongratsScreen/FacebookButton", "click CongratsScreen/CloseButton");
+        Assert.True(Play.Printed("[share] facebook: Hey! Check out #dotzio. I've got a new skin!"));
+        Assert.Same(skins[8].skinSprite.texture, Play.Find("CongratsScreen/SkinImage").GetComponent<RawImage>().texture);
+        play.Run("click CongratsScreen/TwitterButton", "click CongratsScreen/CloseButton");
+        Assert.True(Play.Printed("[share] twitter: Hey! Check out #dotzio."));
+        Assert.Equal(UIScreenType.Menu, Play.Screen);
+        Assert.Equal(1, PlayerPrefs.GetInt("Skin_Veteran"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Skin_Reaper"));
+    }
+
+    [Fact]
+    public void ScreenshotIsTakenInGameAndTweetedAfterDeath()
+    {
+        using var play = Play.Returning();
+        play.Run("click MenuScreen/PlayButton", "click GameScreen/ScreenshotButton");
+        Assert.True(Play.Printed("not on screen: GameScreen/ScreenshotButton"));
+        play.Run("wait 5.5", "click GameScreen/ScreenshotButton");
+        Assert.Equal(1920, CaptureScreenshot.instance.ScreenshotWithLogoTexture.width);
+        play.LeaveArena();
+        play.Run("wait 3.1");
+        Assert.Equal(UIScreenType.Screenshot, Play.Screen);
+        play.Run("click ScreenshotScreen/TweetButton");
+        Assert.True(Play.Printed("[share] twitter: Hey! Look at that awesome screenshot from #dotzio !"));
+        Assert.True(Play.Printed("[share] image "));
+        play.Run("click ScreenshotScreen/CloseButton");
+        Assert.Equal(UIScreenType.Menu, Play.Screen);
+    }
+
+    [Fact]
+    public void RatePopupAfterAGameLaterRemindsFromTheMenu()
+    {
+        using var play = Play.Returning(("AppSessionCount", 1));
+        Values.Instance.rate.MinGameTime = 1;
+        PlayAGame(play);
+        Assert.True(Play.Active("RatePopup/Panel"));
+        play.Run("click RatePopup/Panel/LaterButton", "wait 1.1");
+        Assert.False(Play.Active("RatePopup/Panel"));
+        Assert.Equal("Remind", PlayerPrefs.GetString("RateStatus"));
+        play.Run("click MenuScreen/RateButton");
+        Assert.True(Play.Printed("[url] market://details?id=com.example.dots"));
+        Assert.Equal("Showed", PlayerPrefs.GetString("RateStatus"));
+        Assert.False(Play.Active("MenuScreen/RateButton"));
+    }
+
+    [Fact]
+    public void InterstitialAfterAGameAndTheMenuWaits()
+    {
+        using var play = Play.Returning();
+        Engine.Set(AdManager.Instance, "interstitialWaitTime", 5f);
+        Engine.Set(AdManager.Instance, "interstitialMinPlayTime", 1f);
+        PlayAGame(play);
+        Assert.True(Play.Printed("[ads] interstitial showing"));
+        play.Run("click MenuScreen/PlayButton");
+        Assert.True(Play.Printed("refused: MenuScreen/PlayButton is not interactable"));
+        play.Run("ad finish", "wait 3");
+        Assert.True(Play.Printed("[analytics] AD_INT_SHOW_standin_OK"));
+        play.Run("click MenuScreen/PlayButton");
+        Assert.NotEqual(UIScreenType.Menu, Play.Screen);
+    }
+
+    [Fact]
+    public void AdsAreRequestedAtTheirIntervalsAndTimeOut()
+    {
+        using var play = Play.Returning();
+        play.Run("wait 5.1");
+        Assert.True(Play.Printed("[analytics] AD_INT_REQ_FILLED_standin"));
+        Assert.False(Play.Printed("[ads] rewarded video requested"));
+        play.Run("wait 240");
+        Assert.True(Play.Printed("[analytics] AD_INT_TIMEOUT_standin"));
+        play.Run("click MenuScreen/PlayButton", "wait 3.1");
+        Assert.True(AdManager.Instance.IsRewardedAdLoaded());
+        AdManager.Instance.ShowBannerAd();
+        play.Run("wait 0.1");
+        Assert.True(Play.Printed("[ads] banner shown"));
+        AdManager.Instance.HideBannerAd();
+        Assert.True(Play.Printed("[ads] banner hidden"));
+    }
+
+    [Fact]
+    public void AnalyticsGetsAppLinksAndFacebookAppEvents()
+    {
+        Environment.SetEnvironmentVariable("APP_LINK", "https://example.com/open");
+        try
+        {
+            using var play = Play.Returning();
+            Assert.True(Play.Printed("[analytics] FromDeepLink"));
+            Assert.True(Play.Printed("[analytics] GetLinkCallback"));
+            Play.Find("FacebookAnalytic").GetComponent<FacebookAnalytic>().LogEvent("level_up", 2);
+            Assert.True(Play.Printed("[facebook] event level_up 2"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("APP_LINK", null);
+        }
+    }
+
+    [Fact]
+    public void LeaderboardButtonSignsInAndShowsTheBoards()
+    {
+        using var play = Play.Returning(("BestScore", 50));
+        play.Run("click MenuScreen/LeaderboardButton");
+        Assert.True(Play.Printed("[social] signed in"));
+        Assert.True(Play.Printed("[social] leaderboards: YOUR_SCORE_LEADERBOARD_ID 50"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Logedin"));
+        SocialPlatformsManager.instance.ReportProgress("first_kill", 100);
+        SocialPlatformsManager.instance.ShowAchievements();
+        Assert.True(Play.Printed("[social] achievements: first_kill 100%"));
+    }
+
+    [Fact]
+    public void SessionsCountAfterALongPauseAndSocialPagesUnlockTheirSkins()
+    {
+        using var play = Play.Returning();
+        Assert.Equal(1, Utils.instance.SessionCount);
+        play.Run("pause", "resume");
+        Assert.Equal(1, Utils.instance.SessionCount);
+        play.Run("pause");
+        Engine.Set(Utils.instance, "pauseTime", DateTime.Now.AddSeconds(-61));
+        play.Run("resume");
+        Assert.Equal(2, Utils.instance.SessionCount);
+        play.Run("click MenuScreen/ShareButton");
+        Assert.True(Play.Printed("[share] Share...: Hey! I've just found this awesome game! #dotzio http://play.google.com/store/apps/details?id=com.example.dots"));
+        play.Run("click MenuScreen/FacebookButton", "wait 1");
+        Assert.True(Play.Printed("[url] https://www.facebook.com/examplegame/"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Skin_Facebook"));
+        Assert.Equal(UIScreenType.Congrats, Play.Screen);
+        Utils.instance.OpenRatePage();
+        Assert.True(Play.Printed("[analytics] UI_Button_RateGame"));
+    }
+
+    [Fact]
+    public void PushNotificationsAreLoggedAndTheOpenedOneSendsItsEvent()
+    {
+        using var play = Play.Returning();
+        play.Run("notify Come back!");
+        Assert.True(Play.Printed("[HandleNotificationReceived] message Come back!, additionalData: {\"text\":\"Come back!\"}"));
+        Assert.True(Play.Printed("[analytics] ApplicationOpenedWithNotification"));
+    }
+
+    [Fact]
+    public void NotifierShowsMessagesOneAfterAnother()
+    {
+        using var play = Play.Returning();
+        Notifier.instance.AddMessage("first");
+        Notifier.instance.AddMessage("second");
+        Assert.Equal("first", Play.Text("Notifier/Label"));
+        play.Run("wait 2.1");
+        Assert.Equal("second", Play.Text("Notifier/Label"));
+        play.Run("wait 2.1");
+        Assert.Equal("Hide", Play.Find("Notifier").GetComponent<Animator>().State);
+    }
+
+    [Fact]
+    public void CameraFollowsThePlayer()
+    {
+        using var play = Play.Returning();
+        play.Run("click MenuScreen/PlayButton", "wait 1");
+        Assert.Equal(Play.Player.Position, (Vector2)Camera.main.transform.position);
+        Assert.True(FollowingCamera.instance.IsInsideOfLOD(Play.Player.Position));
+    }
+
+    [Fact]
+    public void ScreenshotWithoutLogoAndTextureScaling()
+    {
+        using var play = Play.Returning();
+        CaptureScreenshot.instance.TakeScreenshot();
+        play.Run("wait 0.1");
+        Assert.Equal(1080, CaptureScreenshot.instance.ScreenshotTexture.height);
+        Texture2D scaled = CaptureScreenshot.ScaledTexture(CaptureScreenshot.instance.ScreenshotTexture, 32, 18);
+        Assert.Equal(32, scaled.width);
+        Assert.Equal(18, scaled.height);
+    }
 }
