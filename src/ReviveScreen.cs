@@ -68,7 +68,7 @@ public class ReviveScreen : UIScreen {
     void AdManager_OnRewardedAdResult(string placementId, AdManager.AdStatus status, AdManager.RewardedVideoResult result)
     {
         if(result == AdManager.RewardedVideoResult.CLOSE_FINISHED){
-            GameManager.Instance.StartGame(ScoreManager.LastLevel, ScoreManager.LastMass / (ScoreManager.LastLevel * Values.Instance.LevelPoint) * 100, ScoreManager.LastScore, true);
+            GameManager.Instance.StartGame(ScoreManager.LastLevel, (float)ScoreManager.LastMass / (ScoreManager.LastLevel * Values.Instance.LevelPoint) * 100, ScoreManager.LastScore, true);
             AdManager.Instance.StartRewardedRequestRoutine();
         }else{
             Notifier.instance.AddMessage("You should finish the ad to revive!");

@@ -59,7 +59,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        public Component[] GetComponents() => components.ToArray();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();

@@ -197,6 +197,7 @@ public class JobTests
         play.Run("click ReviveScreen/WatchButton", "ad finish");
         Assert.Equal(UIScreenType.Game, Play.Screen);
         Assert.Equal(5, Play.Player.Level);
+        Assert.InRange(Play.Player.Mass, ScoreManager.LastMass - 1, ScoreManager.LastMass);
         Assert.Equal(score, Play.Player.Point);
     }
 
