@@ -147,6 +147,7 @@ public class AdManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         AMR.AMRSdkConfig config = new AMR.AMRSdkConfig

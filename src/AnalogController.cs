@@ -112,9 +112,9 @@ public class AnalogController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        if (eventData.pointerId < Input.touchCount && Input.touchCount > 0)
+        if (Input.touchCount > 0)
         {
-            if (analogData.isActive && Input.GetTouch(eventData.pointerId).fingerId != fingerId)
+            if (analogData.isActive && eventData.pointerId != fingerId)
             {
                 eventData.pointerDrag = null;
                 return;
@@ -122,7 +122,7 @@ public class AnalogController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
             eventData.pointerDrag = gameObject;
             prevStatus = analogData.isActive;
             analogData.isActive = true;
-            fingerId = Input.GetTouch(eventData.pointerId).fingerId;
+            fingerId = eventData.pointerId;
             currPointerId = eventData.pointerId;
             firstTouchPos = analogstick.rectTransform.position * Values.Instance.CanvasScale;
         }

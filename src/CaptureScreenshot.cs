@@ -122,6 +122,12 @@ public class CaptureScreenshot : MonoBehaviour
         Texture2D result = new Texture2D(width, height, TextureFormat.RGBA32, true);
         result.Resize(width, height);
         result.ReadPixels(texR, 0, 0, true);
+        result.Apply(true);
+
+        //Release the temporary RenderTexture
+        RenderTexture tmp = RenderTexture.active;
+        RenderTexture.active = null;
+        Destroy(tmp);
 
         return result;
     }

@@ -33,6 +33,7 @@ public class CongratsScreen : UIScreen {
 		if(SkinCollection.Instance.IndexList.Count > 0)
 		{
 			skinImage.texture = GameManager.Instance.SkinStore.Skins[SkinCollection.Instance.IndexList[0]].skinSprite.texture;
+			skinOutlineImage.color = GameManager.Instance.SkinStore.Skins[SkinCollection.Instance.IndexList[0]].outlineColor;
             nameOfSkin = GameManager.Instance.SkinStore.Skins[SkinCollection.Instance.IndexList[0]].name;
 			SkinCollection.Instance.IndexList.RemoveAt(0);
 		}

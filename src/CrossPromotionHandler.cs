@@ -61,11 +61,11 @@ public class CrossPromotionHandler : MonoBehaviour
     private void HandleAdvertisingIdentifierCallback (string advertisingID, bool trackingEnabled, string errorMsg)
 
     {
+        advertisingId = advertisingID;
         if (advertisingId == null)
         {
             advertisingId = string.Empty;
         }
-        advertisingId = advertisingID;
     }
 
 	void OnEnable()
@@ -104,7 +104,7 @@ public class CrossPromotionHandler : MonoBehaviour
 		string dataString = "{\"data\":\"" + Security.EncryptStringAES(data) + "\"}";
 		byte[] dataBytes = System.Text.Encoding.UTF8.GetBytes(dataString);
 
-		var www = new WWW(crossPromotionURL + "/api/ads", dataBytes, headers);
+		using var www = new WWW(crossPromotionURL + "/api/ads", dataBytes, headers);
 
 		float time = 0f;
 		bool timedOut = false;
@@ -228,13 +228,12 @@ public class CrossPromotionHandler : MonoBehaviour
 		}
 		else
 		{
-			WWW www = new WWW(url);
+			using WWW www = new WWW(url);
 
 			yield return www;
 
-			if (string.IsNullOrEmpty(www.error) && www.texture)
+			if (string.IsNullOrEmpty(www.error) && texture.LoadImage(www.bytes))
 			{
-				texture = www.texture;
 				PlayerPrefs.SetString(filename, System.Convert.ToBase64String(texture.EncodeToPNG()));                
 				callback(texture);
 			}
@@ -260,7 +259,7 @@ public class CrossPromotionHandler : MonoBehaviour
 		string dataString = "{\"data\":\"" + Security.EncryptStringAES(data) + "\"}";
 		byte[] dataBytes = System.Text.Encoding.UTF8.GetBytes(dataString);
 
-		var www = new WWW(crossPromotionURL + "/api/action", dataBytes, headers);
+		using var www = new WWW(crossPromotionURL + "/api/action", dataBytes, headers);
 
 		float time = 0f;
 		bool timedOut = false;

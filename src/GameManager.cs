@@ -217,7 +217,7 @@ public class GameManager : MonoBehaviour {
                 }
 
                 if (ScoreBoard.FirstPlayerIndex == m_PlayerUnit.Index && ScoreBoard.FirstPlayerDuration >= 30) {
-                    mass = GetMass(Random.Range(m_PlayerUnit.Level - 2, m_PlayerUnit.Level + 2), Random.Range(30, 60));
+                    mass = GetMass(Mathf.Max(1, Random.Range(m_PlayerUnit.Level - 2, m_PlayerUnit.Level + 2)), Random.Range(30, 60));
                 } else {
                     mass = GetMass(Random.Range(1, 8), Random.Range(0, 75));
                 }

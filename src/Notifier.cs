@@ -28,6 +28,7 @@ public class Notifier : MonoBehaviour {
     private void OnDisable()
     {
         messages.Clear();
+        showing = false;
         animator.Play("Hide", -1, 1);
     }
 

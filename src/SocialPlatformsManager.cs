@@ -80,6 +80,10 @@ public class SocialPlatformsManager : MonoBehaviour {
 		if (IsAuthenticated)
 		{
 			Social.ReportScore(score, scoreLeaderboardID, (bool sended) =>{
+				if(callback != null)
+				{
+					callback(sended);
+				}
 			});
 		}
 	}
@@ -89,6 +93,10 @@ public class SocialPlatformsManager : MonoBehaviour {
 		if (IsAuthenticated)
 		{
 			Social.ReportScore(surviveTime, levelLeaderboardID, (bool sended) =>{
+				if(callback != null)
+				{
+					callback(sended);
+				}
 			});
 		}
 	}
@@ -98,6 +106,10 @@ public class SocialPlatformsManager : MonoBehaviour {
 		if (IsAuthenticated)
 		{
 			Social.ReportScore(kill, killCountboardID, (bool sended) =>{
+				if(callback != null)
+				{
+					callback(sended);
+				}
 			});
 		}
 	}

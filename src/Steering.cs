@@ -30,7 +30,7 @@ public class Steering : MonoBehaviour {
             displacement = displacement * AICircleRadius;
         } else {
             displacement = GameManager.Rotate(displacement, (Random.Range(0f, 1f) * AngleChange) - (AngleChange * 0.5f));
-            displacement = displacement * AICircleRadius;
+            displacement = displacement.normalized * AICircleRadius;
         }
 
         Vector2 steering = direction;
@@ -59,7 +59,8 @@ public class Steering : MonoBehaviour {
         if (obstacle != null) {
             Vector2 closestPoint = obstacle.bounds.ClosestPoint(position);
             steering = Flee(direction, closestPoint, position, speed);
-            steering /= (closestPoint - position).sqrMagnitude;
+            if (closestPoint != position)
+                steering /= (closestPoint - position).sqrMagnitude;
             steering *= Values.Instance.AIAvoidCollisionForce;
         }
         return steering;
@@ -93,7 +94,7 @@ public class Steering : MonoBehaviour {
 
 
         if (needToTurn) {
-            steering = Flee(direction, target, position, speed);
+            steering = Flee(direction, position, target, speed);
             steering /= (target - position).sqrMagnitude;
             steering *= Values.Instance.AIAvoidCollisionForce;
         }

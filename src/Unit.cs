@@ -178,7 +178,7 @@ public class Unit : MonoBehaviour
         m_InitPosition = position;
         m_Speed = Values.Instance.UnitSpeed;
         m_MoveDirection = moveDirection;
-        m_SkinIndex = index;
+        m_SkinIndex = skinIndex;
         m_Skin.sprite = GameManager.Instance.SkinStore.Skins[skinIndex].skinSprite;
         m_FadedColor = m_Color = m_Skin.color = color;
         

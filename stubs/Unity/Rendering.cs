@@ -50,6 +50,7 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
+        public static RenderTexture active;
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
@@ -136,7 +137,7 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void SetRenderTarget(RenderTexture target) { }
+        public static void SetRenderTarget(RenderTexture target) => RenderTexture.active = target;
         public static void DrawTexture(Rect screenRect, Texture texture) { }
     }
 

@@ -51,16 +51,8 @@ namespace UnityEngine
         }
 
         public string error => isDone ? failure : null;
+        public byte[] bytes => isDone ? body : null;
         public string text => isDone && body != null ? System.Text.Encoding.UTF8.GetString(body) : "";
-
-        public Texture2D texture
-        {
-            get
-            {
-                var result = new Texture2D(2, 2);
-                return isDone && body != null && result.LoadImage(body) ? result : null;
-            }
-        }
 
         public void Dispose() { }
     }

@@ -65,6 +65,10 @@ public class JobTests
         using var play = Play.Returning();
         play.Run("click MenuScreen/PlayButton", "drag GameScreen/StaticController/Stick 250 350", "wait 0.5");
         Assert.Equal(new Vector2(0, 1), Play.Player.MoveDirection);
+        play.Run("lift", "wait 0.1");
+        Engine.Drag(Play.Find("GameScreen/StaticController/Stick"), new Vector2(350, 250), finger: 1);
+        play.Run("wait 0.5");
+        Assert.Equal(new Vector2(1, 0), Play.Player.MoveDirection);
         play.Run("lift");
         play.LeaveArena();
         play.Run("wait 3.5");
@@ -360,6 +364,7 @@ public class JobTests
     public void AdsAreRequestedAtTheirIntervalsAndTimeOut()
     {
         using var play = Play.Returning();
+        new GameObject("SecondAdManager").AddComponent<AdManager>();
         play.Run("wait 5.1");
         Assert.True(Play.Printed("[analytics] AD_INT_REQ_FILLED_standin"));
         Assert.False(Play.Printed("[ads] rewarded video requested"));
@@ -446,6 +451,11 @@ public class JobTests
         Assert.Equal("second", Play.Text("Notifier/Label"));
         play.Run("wait 2.1");
         Assert.Equal("Hide", Play.Find("Notifier").GetComponent<Animator>().State);
+        Notifier.instance.AddMessage("third");
+        Notifier.instance.gameObject.SetActive(false);
+        Notifier.instance.gameObject.SetActive(true);
+        Notifier.instance.AddMessage("fourth");
+        Assert.Equal("fourth", Play.Text("Notifier/Label"));
     }
 
     [Fact]
@@ -467,5 +477,6 @@ public class JobTests
         Texture2D scaled = CaptureScreenshot.ScaledTexture(CaptureScreenshot.instance.ScreenshotTexture, 32, 18);
         Assert.Equal(32, scaled.width);
         Assert.Equal(18, scaled.height);
+        Assert.Null(RenderTexture.active);
     }
 }

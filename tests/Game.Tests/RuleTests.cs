@@ -107,12 +107,15 @@ public class RuleTests
         Vector2 displacement = Vector2.zero;
         Vector2 wander = Steering.Wander(right, 2, 1, 30, ref displacement);
         Assert.InRange((wander - right * 2).magnitude, 0, 1.0001f);
+        for (int i = 0; i < 3; i++)
+            Steering.Wander(right, 2, 2, 30, ref displacement);
+        Assert.Equal(2, displacement.magnitude, 3);
         var obstacle = Play.Find("Collectibles/Collectible0").GetComponent<CircleCollider2D>();
         Vector2 near = (Vector2)obstacle.transform.position + new Vector2(1, 0);
         Assert.True(Steering.AvoidCollision(obstacle, up, 1, near).x > 0);
         Assert.Equal(Vector2.zero, Steering.AvoidCollision(null, up, 1, near));
         Assert.Equal(Vector2.zero, Steering.RunAwayFromBorder(up, Vector2.zero, 1));
-        Assert.NotEqual(Vector2.zero, Steering.RunAwayFromBorder(up, new Vector2(60, 0), 1));
+        Assert.True(Steering.RunAwayFromBorder(up, new Vector2(60, 0), 1).x < 0);
         var perception = GameManager.Instance.Units[1].gameObject;
         var p = perception.AddComponent<Perception>();
         p.Collider = perception.GetComponent<CircleCollider2D>();
