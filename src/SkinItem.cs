@@ -3,15 +3,10 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-// Token: 0x020000E2 RID: 226
 public class SkinItem : MonoBehaviour
 {
-	// Token: 0x14000011 RID: 17
-	// (add) Token: 0x060006A9 RID: 1705 RVA: 0x00027874 File Offset: 0x00025A74
-	// (remove) Token: 0x060006AA RID: 1706 RVA: 0x000278AC File Offset: 0x00025AAC
 	public static event SkinItem.SkinItemAction OnSkinItemSelected;
 
-	// Token: 0x060006AB RID: 1707 RVA: 0x000278E1 File Offset: 0x00025AE1
 	public void FireItemSelectEvent()
 	{
 		if (SkinItem.OnSkinItemSelected != null)
@@ -20,8 +15,6 @@ public class SkinItem : MonoBehaviour
 		}
 	}
 
-	// Token: 0x1700009C RID: 156
-	// (get) Token: 0x060006AC RID: 1708 RVA: 0x00027901 File Offset: 0x00025B01
 	protected string openedTag
 	{
 		get
@@ -30,9 +23,6 @@ public class SkinItem : MonoBehaviour
 		}
 	}
 
-	// Token: 0x1700009D RID: 157
-	// (get) Token: 0x060006AD RID: 1709 RVA: 0x0002792D File Offset: 0x00025B2D
-	// (set) Token: 0x060006AE RID: 1710 RVA: 0x0002793A File Offset: 0x00025B3A
 	public bool Opened
 	{
 		get
@@ -45,8 +35,6 @@ public class SkinItem : MonoBehaviour
 		}
 	}
 
-	// Token: 0x17000084 RID: 132
-	// (get) Token: 0x060006AF RID: 1711 RVA: 0x0002794F File Offset: 0x00025B4F
 	public bool selected
 	{
 		get
@@ -55,7 +43,6 @@ public class SkinItem : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006B0 RID: 1712 RVA: 0x00027968 File Offset: 0x00025B68
 	protected virtual void Awake()
 	{
 		this.itemImage.sprite = GameManager.Instance.SkinStore.Skins[this.skinIndex].skinSprite;
@@ -64,7 +51,6 @@ public class SkinItem : MonoBehaviour
 		this.selectButton.onClick.AddListener(new UnityAction(this.FireItemSelectEvent));
 	}
 
-	// Token: 0x060006B1 RID: 1713 RVA: 0x00027A13 File Offset: 0x00025C13
 	public virtual void OpenItem()
 	{
 		this.Opened = true;
@@ -73,7 +59,6 @@ public class SkinItem : MonoBehaviour
 		AnalyticManager.SendEvent(string.Format("Opened_Skin_{0}", GameManager.Instance.SkinStore.Skins[this.skinIndex].name));
 	}
 
-	// Token: 0x060006B2 RID: 1714 RVA: 0x00027A4F File Offset: 0x00025C4F
 	public virtual void SelectItem()
 	{
 		this.itemBackImage.sprite = this.itemBackHoverSprite;
@@ -81,7 +66,6 @@ public class SkinItem : MonoBehaviour
 		this.selectButton.gameObject.SetActive(false);
 	}
 
-	// Token: 0x060006B3 RID: 1715 RVA: 0x00027A7B File Offset: 0x00025C7B
 	public virtual void DeselectItem()
 	{
 		this.itemBackImage.sprite = this.itemBackSprite;
@@ -89,40 +73,27 @@ public class SkinItem : MonoBehaviour
 		this.selectButton.gameObject.SetActive(true);
 	}
 
-	// Token: 0x04000836 RID: 2102
 	public SkinType skinType;
 
-	// Token: 0x04000837 RID: 2103
 	public TextMeshProUGUI itemName;
 
-	// Token: 0x04000838 RID: 2104
 	public Image itemBackImage;
 
-	// Token: 0x04000839 RID: 2105
 	public Sprite itemBackSprite;
 
-	// Token: 0x0400083A RID: 2106
 	public Sprite itemBackHoverSprite;
 
-	// Token: 0x0400083B RID: 2107
 	public Button selectButton;
 
-	// Token: 0x0400083C RID: 2108
 	public Image itemImage;
 
-	// Token: 0x0400083D RID: 2109
 	public Image itemOutlineImage;
 
-	// Token: 0x0400083E RID: 2110
 	public GameObject selectedPanel;
 
-	// Token: 0x0400083F RID: 2111
 	public int itemIndex;
 
-	// Token: 0x04000840 RID: 2112
 	public int skinIndex;
 
-	// Token: 0x020000E3 RID: 227
-	// (Invoke) Token: 0x060006B5 RID: 1717
 	public delegate void SkinItemAction(int itemIndex, int skinIndex);
 }

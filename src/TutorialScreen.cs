@@ -5,12 +5,8 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.Video;
 
-// Token: 0x0200013B RID: 315
 public class TutorialScreen : UIScreen
 {
-	// Token: 0x17000100 RID: 256
-	// (get) Token: 0x06000995 RID: 2453 RVA: 0x00039256 File Offset: 0x00037456
-	// (set) Token: 0x06000996 RID: 2454 RVA: 0x0003925D File Offset: 0x0003745D
 	public static bool TutorialShowed
 	{
 		get
@@ -23,7 +19,6 @@ public class TutorialScreen : UIScreen
 		}
 	}
 
-	// Token: 0x06000997 RID: 2455 RVA: 0x00039270 File Offset: 0x00037470
 	public override void ShowScreen()
 	{
 		if (!TutorialScreen.TutorialShowed)
@@ -49,14 +44,12 @@ public class TutorialScreen : UIScreen
 		base.StartCoroutine(this.VideoRoutine());
 	}
 
-	// Token: 0x06000998 RID: 2456 RVA: 0x00039329 File Offset: 0x00037529
 	public override void HideScreen()
 	{
 		this.TutorialVideo.frame = 0L;
 		this.CloseButton.onClick.RemoveAllListeners();
 	}
 
-	// Token: 0x06000999 RID: 2457 RVA: 0x00039347 File Offset: 0x00037547
 	private IEnumerator VideoRoutine()
 	{
 		for (;;)
@@ -66,18 +59,13 @@ public class TutorialScreen : UIScreen
 		}
 	}
 
-	// Token: 0x04000BB7 RID: 2999
 	public VideoPlayer TutorialVideo;
 
-	// Token: 0x04000BB8 RID: 3000
 	public Slider TutorialDuration;
 
-	// Token: 0x04000BB9 RID: 3001
 	public Button CloseButton;
 
-	// Token: 0x04000BBA RID: 3002
 	public TextMeshProUGUI CloseButtonText;
 
-	// Token: 0x04000BBB RID: 3003
 	public static int from;
 }
