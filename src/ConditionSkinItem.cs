@@ -24,8 +24,7 @@ public class ConditionSkinItem : SkinItem
 	{
 		if (!this.Opened)
 		{
-			SkinCondition skinCondition = this.condition;
-			if (skinCondition == SkinCondition.TotalKill)
+			if (this.condition == SkinCondition.TotalKill)
 			{
 				this.conditionRemaining.text = string.Format("{0}/{1}", ScoreManager.TotalKillCount, this.limit);
 			}

@@ -93,7 +93,7 @@ public class GameManager : MonoBehaviour {
                 skinColor = Color.white;
                 outlineColor = SkinStore.Skins[skinIndex].outlineColor;
             }
-            m_Units[i].InitializeWithPoint(i, Values.Instance.Names[Random.Range(0, Values.Instance.Names.Count)], (Vector2)GetRandomPosition(3f), Random.insideUnitCircle.normalized, skinIndex, skinColor, outlineColor, mass, mass);
+            m_Units[i].InitializeWithPoint(i, Values.Instance.Names[Random.Range(0, Values.Instance.Names.Count)], GetRandomPosition(3f), Random.insideUnitCircle.normalized, skinIndex, skinColor, outlineColor, mass, mass);
         }
 
         StartCoroutine(Respawner());
@@ -226,7 +226,7 @@ public class GameManager : MonoBehaviour {
                 var pos = Vector3.zero;
                 do {
                     yield return null;
-                    pos = (Vector3)GetRandomPosition(3f);
+                    pos = GetRandomPosition(3f);
                 }
                 while (FollowingCamera.instance.IsInsideOfLOD(pos));
 
@@ -289,7 +289,6 @@ public class GameManager : MonoBehaviour {
 
     public static float GetAngleBetween(Vector2 vec1, Vector2 vec2) {
         Vector2 vector = vec2 - vec1;
-        float value = Mathf.Atan2(vector.y, vector.x);
-        return value;
+        return Mathf.Atan2(vector.y, vector.x);
     }
 }

@@ -13,8 +13,7 @@ public class Security
 		byte[] keyBytes = Encoding.UTF8.GetBytes(secret);
 		byte[] vectorBytes = Encoding.UTF8.GetBytes(secret.Substring(0,16));  
 		byte[] ecrpytedBytes = Convert.FromBase64String(cipherText);
-		var decriptedString = DecryptStringFromBytes(ecrpytedBytes, keyBytes, vectorBytes);
-		return decriptedString;
+		return DecryptStringFromBytes(ecrpytedBytes, keyBytes, vectorBytes);
 	}
 
 	public static string DecryptStringAES(string cipherText, string key)
@@ -22,8 +21,7 @@ public class Security
 		byte[] keyBytes = Encoding.UTF8.GetBytes(key);
 		byte[] vectorBytes = Encoding.UTF8.GetBytes(key.Substring(0,16));  
 		byte[] ecrpytedBytes = Convert.FromBase64String(cipherText);
-		var decriptedString = DecryptStringFromBytes(ecrpytedBytes, keyBytes, vectorBytes);
-		return decriptedString;
+		return DecryptStringFromBytes(ecrpytedBytes, keyBytes, vectorBytes);
 	}
 
 	public static string EncryptStringAES(string plainText)
@@ -31,8 +29,7 @@ public class Security
 		byte[] keyBytes = Encoding.UTF8.GetBytes(secret);
 		byte[] vectorBytes = Encoding.UTF8.GetBytes(secret.Substring(0,16));        
 		var EncryptedData = EncryptStringToBytes(plainText, keyBytes, vectorBytes);
-		var returnString = Convert.ToBase64String(EncryptedData);
-		return returnString;
+		return Convert.ToBase64String(EncryptedData);
 	}
 
 	public static string EncryptStringAES(string plainText, string key)
@@ -40,8 +37,7 @@ public class Security
 		byte[] keyBytes = Encoding.UTF8.GetBytes(key);
 		byte[] vectorBytes = Encoding.UTF8.GetBytes(key.Substring(0,16));        
 		byte[] EncryptedData = EncryptStringToBytes(plainText, keyBytes, vectorBytes);
-		string base64String = Convert.ToBase64String(EncryptedData);
-		return base64String;
+		return Convert.ToBase64String(EncryptedData);
 	}
 
 	public static byte[] EncryptStringAESToBytes(string plainText)

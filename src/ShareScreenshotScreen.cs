@@ -30,7 +30,7 @@ public class ShareScreenshotScreen : UIScreen {
 
     public void ShareOnTwitter()
     {
-        if ((Texture2D)ssImage.texture != null)
+        if (ssImage.texture != null)
         {
             UM_ShareUtility.TwitterShare("Hey! Look at that awesome screenshot from #dotzio ! " + Utils.StorePageURL, CaptureScreenshot.instance.ScreenshotWithLogoTexture);
             Debug.Log("Share image");

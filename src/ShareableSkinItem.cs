@@ -71,7 +71,6 @@ public class ShareableSkinItem : SkinItem
 		this.OpenItem();
 		this.pageOpening = false;
 		UIScreenController.Instance.OpenCongrats();
-		yield break;
 	}
 
 	private IEnumerator OpenTwitterPageRoutine()
@@ -93,7 +92,6 @@ public class ShareableSkinItem : SkinItem
 		this.OpenItem();
 		this.pageOpening = false;
 		UIScreenController.Instance.OpenCongrats();
-		yield break;
 	}
 
 	public SkinPlatform platform;

@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class SkinItem : MonoBehaviour
@@ -48,7 +47,7 @@ public class SkinItem : MonoBehaviour
 		this.itemImage.sprite = GameManager.Instance.SkinStore.Skins[this.skinIndex].skinSprite;
 		this.itemName.text = GameManager.Instance.SkinStore.Skins[this.skinIndex].name;
 		this.itemOutlineImage.color = GameManager.Instance.SkinStore.Skins[this.skinIndex].outlineColor;
-		this.selectButton.onClick.AddListener(new UnityAction(this.FireItemSelectEvent));
+		this.selectButton.onClick.AddListener(this.FireItemSelectEvent);
 	}
 
 	public virtual void OpenItem()

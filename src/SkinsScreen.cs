@@ -1,12 +1,11 @@
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class SkinsScreen : UIScreen
 {
 	private void Start()
 	{
-		this.closeButton.onClick.AddListener(new UnityAction(UIScreenController.Instance.OpenMenu));
-		this.playButton.onClick.AddListener(new UnityAction(this.Handle_PlayButtonClick));
+		this.closeButton.onClick.AddListener(UIScreenController.Instance.OpenMenu);
+		this.playButton.onClick.AddListener(this.Handle_PlayButtonClick);
 	}
 
 	private void Handle_PlayButtonClick()

@@ -76,7 +76,7 @@ public class StartOfferScreen : UIScreen
 	{
 		if (result == AdManager.RewardedVideoResult.CLOSE_FINISHED)
 		{
-			GameManager.Instance.StartGame(this.Level, (float)this.Percentage, 0, false);
+			GameManager.Instance.StartGame(this.Level, this.Percentage, 0, false);
 			return;
 		}
 		Notifier.instance.AddMessage("You should finish the ad to start strong!");
