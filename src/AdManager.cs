@@ -104,7 +104,7 @@ public class AdManager : MonoBehaviour
     int countDownForIncentivizedAd;
     int watchAdClickCount;
 
-    bool startBiggerSuccess;
+    bool rewardedVideoCompleted;
 
     #endregion Rewarded Variables
 
@@ -186,7 +186,7 @@ public class AdManager : MonoBehaviour
 
         AMR.AMRSDK.setOnRewardedVideoDismiss((message) =>
         {
-            if (!startBiggerSuccess)
+            if (!rewardedVideoCompleted)
             {
                 HandleRewardedAdResultCallback("", AdStatus.OK, RewardedVideoResult.CLOSE_ABORTED);
             }
@@ -195,12 +195,12 @@ public class AdManager : MonoBehaviour
                 HandleRewardedAdResultCallback("", AdStatus.OK, RewardedVideoResult.CLOSE_FINISHED);
             }
 
-            startBiggerSuccess = false;
+            rewardedVideoCompleted = false;
         });
 
         AMR.AMRSDK.setOnRewardedVideoComplete((message) => 
         {
-            startBiggerSuccess = true;
+            rewardedVideoCompleted = true;
         });
 
         AMR.AMRSDK.setOnInterstitialReady((network) =>
@@ -530,7 +530,7 @@ public class AdManager : MonoBehaviour
 
     public void ShowRewardedAd()
     {
-        startBiggerSuccess = false;
+        rewardedVideoCompleted = false;
 
         if (AMR.AMRSDK.isRewardedVideoReady())
         {

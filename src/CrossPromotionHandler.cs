@@ -248,14 +248,14 @@ public class CrossPromotionHandler : MonoBehaviour
 
 	public static IEnumerator SendClickToServer(string url, string appBundleId, float timeOut)
 	{
-		CrossPromotionHandler.CrossPromotionPostData getData = new CrossPromotionHandler.CrossPromotionPostData(SystemInfo.deviceUniqueIdentifier,
+		CrossPromotionHandler.CrossPromotionPostData postData = new CrossPromotionHandler.CrossPromotionPostData(SystemInfo.deviceUniqueIdentifier,
         advertisingId,
         runtimePlatform, 
                                                                                                                Application.identifier,
                                                                                                                Utils.instance.SessionCount,
                                                                                                                "click",
                                                                                                                appBundleId);
-		string data   = JsonUtility.ToJson(getData);
+		string data   = JsonUtility.ToJson(postData);
 		string dataString = "{\"data\":\"" + Security.EncryptStringAES(data) + "\"}";
 		byte[] dataBytes = System.Text.Encoding.UTF8.GetBytes(dataString);
 

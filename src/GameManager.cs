@@ -34,7 +34,7 @@ public class GameManager : MonoBehaviour {
     public TextMeshProUGUI DieMessageLabel;
     public ScoreBoard ScoreBoard;
     public SkinStore SkinStore;
-    private Queue<Unit> m_DeatUnitQueue;
+    private Queue<Unit> m_DeadUnitQueue;
 
     public int SelectedSkinIndex {
         get { return PlayerPrefs.GetInt("SelectedSkinIndex", 0); }
@@ -70,7 +70,7 @@ public class GameManager : MonoBehaviour {
         m_AreaSize = Values.Instance.AreaSize;
 
         m_Units = new List<Unit>();
-        m_DeatUnitQueue = new Queue<Unit>();
+        m_DeadUnitQueue = new Queue<Unit>();
         for (int i = 0; i < UnitContainer.childCount; i++) {
             m_Units.Add(UnitContainer.GetChild(i).GetChild(0).GetComponent<Unit>());
         }
@@ -192,7 +192,7 @@ public class GameManager : MonoBehaviour {
     }
 
     public void AddToDeadUnitQueue(Unit unit) {
-        m_DeatUnitQueue.Enqueue(unit);
+        m_DeadUnitQueue.Enqueue(unit);
     }
 
     IEnumerator Respawner() {
@@ -203,8 +203,8 @@ public class GameManager : MonoBehaviour {
         int mass = 0;
         while (true) {
             yield return wfs;
-            if (m_DeatUnitQueue.Count > 0) {
-                Unit unit = m_DeatUnitQueue.Dequeue();
+            if (m_DeadUnitQueue.Count > 0) {
+                Unit unit = m_DeadUnitQueue.Dequeue();
 
                 skinIndex = Random.Range(0, SkinStore.Skins.Count);
                 if (SkinStore.Skins[skinIndex].skinType == SkinType.Color) {

@@ -88,11 +88,11 @@ public class SocialPlatformsManager : MonoBehaviour {
 		}
 	}
 
-	public void SendBestLevel(int surviveTime, Action<bool> callback = null)
+	public void SendBestLevel(int level, Action<bool> callback = null)
 	{
 		if (IsAuthenticated)
 		{
-			Social.ReportScore(surviveTime, levelLeaderboardID, (bool sended) =>{
+			Social.ReportScore(level, levelLeaderboardID, (bool sended) =>{
 				if(callback != null)
 				{
 					callback(sended);

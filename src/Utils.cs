@@ -45,7 +45,7 @@ public class Utils : MonoBehaviour {
 
 	System.DateTime pauseTime;
 	bool leftApp;
-	bool leftApp2;
+	bool leftAppForTwitter;
 
 	bool facebookPageOppening;
 	bool twitterOppening;
@@ -103,7 +103,7 @@ public class Utils : MonoBehaviour {
 		if (paused) {
 			pauseTime = System.DateTime.Now;
 			leftApp = true;
-			leftApp2 = true;
+			leftAppForTwitter = true;
 		} else {
 			if (started) {
 				double timeDiff = (System.DateTime.Now - pauseTime).TotalSeconds;
@@ -162,12 +162,12 @@ public class Utils : MonoBehaviour {
 	IEnumerator OpenTwitterPageRoutine()
 	{
 		twitterOppening = true;
-		leftApp2 = false;
+		leftAppForTwitter = false;
 		AnalyticManager.SendEvent (AnalyticManager.OpenTwitterPage);
 		Application.OpenURL (Utils.TwitterAppURL);
 		yield return new WaitForSeconds (0.75f);
-		if (leftApp2) {
-			leftApp2 = false;
+		if (leftAppForTwitter) {
+			leftAppForTwitter = false;
 		} else {
 			Application.OpenURL(Utils.TwitterPageURL);
 			yield return new WaitForSeconds (0.1f);
